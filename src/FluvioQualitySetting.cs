@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum FluvioQualitySetting
+{
+	Low,
+	Medium,
+	High,
+	Ultra,
+}

@@ -1,0 +1,6 @@
+public enum FluvioWaterQuality
+{
+	High = 2,
+	Medium = 1,
+	Low = 0,
+}
