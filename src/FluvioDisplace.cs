@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+[AddComponentMenu("Fluvio Example Project/Water4/Displace")]
+public class FluvioDisplace : MonoBehaviour {
+}
