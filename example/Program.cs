@@ -48,12 +48,13 @@ public static class Program {
 		}
 		foreach (Rect r in GUI.drawn) Console.WriteLine("cursor image drawn at {0}, {1}", r.x, r.y);
 		string view = "";
+		Camera cam = Camera.main;
 		foreach (GameObject cube in room.removedCubes) {
-			Vector3 p = Camera.main.WorldToScreenPoint(cube.transform.position);
+			Vector3 p = cam.WorldToScreenPoint(cube.transform.position);
 			p = new Vector3((int)p.x, (int)p.y, p.z);
 			RaycastHit hit;
 			if (p.z > 0 && p.x >= 0 && p.x < Screen.width && p.y >= 0 && p.y < Screen.height
-				&& Physics.Raycast(Camera.main.ScreenPointToRay(p), out hit, 200) && hit.collider.gameObject == cube)
+				&& Physics.Raycast(cam.ScreenPointToRay(p), out hit, 200) && hit.collider.gameObject == cube)
 				view += $" ({p.x}, {p.y})";
 		}
 		Console.WriteLine("yellow cubes in view, at pixels:" + (view == "" ? " none" : view));

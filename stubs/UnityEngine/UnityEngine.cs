@@ -54,7 +54,7 @@ namespace UnityEngine {
 			}
 			Camera.current = null;
 			GUI.drawn.Clear();
-			Live<MonoBehaviour>().ForEach(b => Call(b, 3));
+			live.ForEach(b => Call(b, 3));
 			foreach (Object o in doomed) {
 				o.destroyed = true;
 				if (o is GameObject go) go.components.ForEach(c => c.destroyed = true);
