@@ -46,9 +46,10 @@ namespace UnityEngine {
 				if (b.enabled && !b.started) { b.started = true; b.Method(0)?.Invoke(); }
 			live.ForEach(b => Call(b, 1));
 			foreach (Rigidbody body in Live<Rigidbody>()) body.transform.position += body.velocity * deltaTime;
+			List<Renderer> drawn = Live<Renderer>();
 			foreach (Camera cam in Live<Camera>().FindAll(c => c.enabled)) {
 				Camera.current = cam;
-				foreach (Renderer r in Live<Renderer>())
+				foreach (Renderer r in drawn)
 					foreach (Component c in r.gameObject.components)
 						if (c is MonoBehaviour b) Call(b, 2);
 			}
