@@ -13,13 +13,13 @@ public class WorldState:MonoBehaviour {
             lostText.guiText.text = "Game Over";
             lostText.renderer.material.color = new Color(0,0,0);
             showLostText = true;
+            player.SendMessage("EventGameOver");
+            room.SendMessage("EventGameOver");
         }
 
         if (showLostText) {                     
             lostText.transform.Rotate((100 * Time.deltaTime), (40 * Time.deltaTime), (40 * Time.deltaTime));
         }
-        player.SendMessage("EventGameOver");
-        room.SendMessage("EventGameOver");
     }
 
     private void OnGUI () {
