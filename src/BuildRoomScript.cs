@@ -84,7 +84,7 @@ public class BuildRoomScript : MonoBehaviour {
 		}
 		// cubeLeft is the count of red tracked cubes and must stay equal to cubes.Count.
 		// RemoveCube and EventAddCube keep it in step.
-		cubeLeft = cubes.ToArray().Length;
+		cubeLeft = cubes.Count;
 	}
 
 	void PreparePadCube(GameObject pcube){
@@ -115,7 +115,7 @@ public class BuildRoomScript : MonoBehaviour {
 	void RemoveCube(){
 		if(cubeLeft>0){
 			GameObject tempcube;
-			int cubePos = Random.Range(0, cubes.ToArray().Length);
+			int cubePos = Random.Range(0, cubes.Count);
 			tempcube = cubes[cubePos] as GameObject;
 			tempcube.gameObject.renderer.material.color = new Color(Random.Range(0.9f, 1.0f), Random.Range(0.9f, 1.0f),Random.Range(0,1));
 			tempcube.GetComponent<Cube>().isSpilling = true;
