@@ -12,14 +12,14 @@ public class FluvioSpecularLighting : MonoBehaviour {
 	private FluvioWaterBase waterBase;
 	
 	public void  Start (){
-		waterBase = (FluvioWaterBase) gameObject.GetComponent(typeof(FluvioWaterBase));
+		waterBase = gameObject.GetComponent<FluvioWaterBase>();
 	}
 	
 	public void  Update (){
 		// Looked up again while missing, so the light direction starts flowing once a
 		// FluvioWaterBase exists.
 		if (!waterBase) {
-			waterBase = (FluvioWaterBase) gameObject.GetComponent(typeof(FluvioWaterBase));
+			waterBase = gameObject.GetComponent<FluvioWaterBase>();
 		}
 		if (specularLight && waterBase.sharedMaterial) {
 			// Written to the shared material, so every renderer using that material gets the new

@@ -130,7 +130,6 @@ namespace UnityEngine {
 		public Renderer renderer => gameObject.renderer;
 		public GUIText guiText => GetComponent<GUIText>();
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-		public Component GetComponent (Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T> () where T : Component => gameObject.GetComponent<T>();
 		public void SendMessage (string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 		internal virtual void Cloned () {}
