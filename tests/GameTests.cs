@@ -1,4 +1,4 @@
-// The jobs of shared/jobs.md, run through the start's scene and the stand-in's frame loop.
+// The game's jobs, run through the start's scene and the stand-in's frame loop.
 using System;
 using System.IO;
 using System.Linq;
